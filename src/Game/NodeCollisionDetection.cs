@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Game
+{
+	/// <summary>
+	/// Has no fields or methods, so adding it to an object changes nothing.
+	/// </summary>
+	public class NodeCollisionDetection : MonoBehaviour
+	{
+
+	}
+}
