@@ -1,7 +1,5 @@
 using UnityEngine;
 using Common;
-using Common.Drag;
-using Common.ScrollView;
 using Common.Fsm;
 using Common.Fsm.Action;
 using System.Collections;

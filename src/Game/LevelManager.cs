@@ -3,7 +3,6 @@ using System.Collections;
 
 using Common;
 using Common.Fsm;
-using Common.Audio;
 using Common.Query;
 using Common.Signal;
 

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using UnityEngine.SceneManagement;
 
-using UnityEngine.UI;
 
 namespace Game
 {

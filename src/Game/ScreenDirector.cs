@@ -1,7 +1,6 @@
 using UnityEngine;
 using Common.Fsm;
 using Common.Fsm.Action;
-using Common.Assets;
 using Common;
 using Common.Signal;
 

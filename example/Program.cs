@@ -1,0 +1,213 @@
+// The host program: plays the engine's part, starts the game from Main and feeds it the player's commands.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using Common.Signal;
+using Game;
+
+namespace Host
+{
+	public static class Program
+	{
+		public const float FRAME = 0.02f;
+		private static bool started;
+
+		public static int Main(string[] args)
+		{
+			Engine.LogWriter = Console.WriteLine;
+			Reset(args.Contains("--chinese") ? LocalizationState.CHINA : LocalizationState.WORLD);
+			string line;
+			while((line = Console.ReadLine()) != null)
+			{
+				if(line.Trim().Length == 0 || line.StartsWith("#"))
+				{
+					continue;
+				}
+				Console.WriteLine("> " + line);
+				try
+				{
+					Run(line);
+				}
+				catch(Exception e)
+				{
+					Console.WriteLine("Command failed: " + e.Message);
+				}
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// A fresh engine with the scenes registered; the game starts at the first command that is
+		/// not a saved preference.
+		/// </summary>
+		public static void Reset(LocalizationState language)
+		{
+			Engine.Reset();
+			Application.dataPath = FindRoot();
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			Scenes.Language = language;
+			Scenes.Register();
+			started = false;
+		}
+
+		public static void Start()
+		{
+			if(!started)
+			{
+				started = true;
+				Scenes.Boot();
+				Engine.Frame(FRAME);
+			}
+		}
+
+		public static void Wait(float seconds)
+		{
+			for(float t = 0; t < seconds - 0.0001f; t += FRAME)
+			{
+				Engine.Frame(FRAME);
+			}
+		}
+
+		public static void Run(string line)
+		{
+			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			string[] rest = words.Skip(1).ToArray();
+			if(words[0] == "pref")
+			{
+				int number;
+				if(int.TryParse(rest[1], out number))
+				{
+					PlayerPrefs.SetInt(rest[0], number);
+				}
+				else
+				{
+					PlayerPrefs.SetString(rest[0], string.Join(" ", rest.Skip(1)));
+				}
+				return;
+			}
+			Start();
+			switch(words[0])
+			{
+			case "wait":
+				Wait(Number(rest[0]));
+				return;
+			case "key":
+				Input.SetKeyDown((KeyCode)Enum.Parse(typeof(KeyCode), rest[0], true));
+				break;
+			case "lane":
+				Input.SetKeyDown(Scenes.LaneKeys[int.Parse(rest[0])]);
+				break;
+			case "touch":
+				Touch(new Vector3(Number(rest[0]), Number(rest[1]), 0));
+				return;
+			case "click":
+				Vector3 point = new Vector3(Number(rest[0]), Number(rest[1]), 0);
+				Input.SetMouse(point, true, true, false);
+				Engine.Frame(FRAME);
+				Input.SetMouse(point, false, false, true);
+				break;
+			case "button":
+				Find(rest[0]).GetComponent<tk2dUIItem>().SimulateClick();
+				break;
+			case "signal":
+				Dispatch(rest[0], rest.Skip(1).ToArray());
+				break;
+			case "focus":
+				Engine.SendFocus(bool.Parse(rest[0]));
+				break;
+			case "pause":
+				Engine.SendPause(bool.Parse(rest[0]));
+				break;
+			case "net":
+				Application.internetReachability = rest[0] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+				return;
+			case "show":
+				Console.Write(Show());
+				return;
+			default:
+				throw new ArgumentException("unknown command " + words[0]);
+			}
+			Engine.Frame(FRAME);
+		}
+
+		public static void Touch(Vector3 point)
+		{
+			Input.SetTouches(new Touch { fingerId = 0, position = point, phase = TouchPhase.Began, tapCount = 1 });
+			Engine.Frame(FRAME);
+			Input.SetTouches(new Touch { fingerId = 0, position = point, phase = TouchPhase.Ended, tapCount = 1 });
+			Engine.Frame(FRAME);
+		}
+
+		/// <summary>
+		/// Sends the signal a button sends, by its name, with optional name=value parameters.
+		/// </summary>
+		public static void Dispatch(string name, params string[] parameters)
+		{
+			Signal signal = typeof(GameSignals).GetFields(BindingFlags.Public | BindingFlags.Static)
+				.Select(field => field.GetValue(null)).OfType<Signal>().First(s => s.Name == name);
+			signal.ClearParameters();
+			foreach(string parameter in parameters)
+			{
+				string[] pair = parameter.Split('=');
+				int number;
+				signal.AddParameter(pair[0], int.TryParse(pair[1], out number) ? number : (object)pair[1]);
+			}
+			signal.Dispatch();
+		}
+
+		/// <summary>
+		/// An active object by name, its path given with slashes where names repeat.
+		/// </summary>
+		public static GameObject Find(string name)
+		{
+			GameObject go = Engine.Objects.FirstOrDefault(o => o.activeInHierarchy && o.name == name);
+			if(go == null)
+			{
+				throw new ArgumentException("no active object " + name);
+			}
+			return go;
+		}
+
+		/// <summary>
+		/// The screen: every active object, indented under its parent, with its text.
+		/// </summary>
+		public static string Show()
+		{
+			StringBuilder screen = new StringBuilder();
+			foreach(GameObject go in Engine.Objects.Where(o => o.transform.parent == null && o.activeSelf))
+			{
+				Show(go, 0, screen);
+			}
+			return screen.ToString();
+		}
+
+		private static void Show(GameObject go, int depth, StringBuilder screen)
+		{
+			tk2dTextMesh text = go.GetComponent<tk2dTextMesh>();
+			screen.Append(new string(' ', depth * 2)).Append(go.name).Append(text != null && text.text != "" ? ": \"" + text.text + "\"" : "").AppendLine();
+			foreach(GameObject child in Engine.Objects.Where(o => o.transform.parent == go.transform && o.activeSelf))
+			{
+				Show(child, depth + 1, screen);
+			}
+		}
+
+		private static float Number(string text)
+		{
+			return float.Parse(text, CultureInfo.InvariantCulture);
+		}
+
+		private static string FindRoot()
+		{
+			DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+			while(!File.Exists(Path.Combine(dir.FullName, "src", "Game.csproj")))
+			{
+				dir = dir.Parent;
+			}
+			return dir.FullName;
+		}
+	}
+}

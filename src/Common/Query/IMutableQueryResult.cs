@@ -1,0 +1,7 @@
+namespace Common.Query
+{
+	public interface IMutableQueryResult
+	{
+		void Set(object value);
+	}
+}

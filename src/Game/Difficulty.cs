@@ -1,0 +1,9 @@
+namespace Game
+{
+	public enum Difficulty
+	{
+		EASY,
+		MEDIUM,
+		HARD
+	}
+}
