@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using UnityEngine;
 using Common.Signal;
@@ -200,14 +201,12 @@ namespace Host
 			return float.Parse(text, CultureInfo.InvariantCulture);
 		}
 
-		private static string FindRoot()
+		/// <summary>
+		/// The repository's root, above this source file: the game's Resources folders are under it.
+		/// </summary>
+		private static string FindRoot([CallerFilePath] string path = "")
 		{
-			DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-			while(!File.Exists(Path.Combine(dir.FullName, "src", "Game.csproj")))
-			{
-				dir = dir.Parent;
-			}
-			return dir.FullName;
+			return Path.GetDirectoryName(Path.GetDirectoryName(path));
 		}
 	}
 }
