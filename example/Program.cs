@@ -16,11 +16,12 @@ namespace Host
 	{
 		public const float FRAME = 0.02f;
 		private static bool started;
+		private static bool tester;
 
 		public static int Main(string[] args)
 		{
 			Engine.LogWriter = Console.WriteLine;
-			Reset(args.Contains("--chinese") ? LocalizationState.CHINA : LocalizationState.WORLD);
+			Reset(args.Contains("--chinese") ? LocalizationState.CHINA : LocalizationState.WORLD, args.Contains("--tester"));
 			string line;
 			while((line = Console.ReadLine()) != null)
 			{
@@ -43,9 +44,9 @@ namespace Host
 
 		/// <summary>
 		/// A fresh engine with the scenes registered; the game starts at the first command that is
-		/// not a saved preference.
+		/// not a saved preference: from Main, or with the tester from a test scene holding the LevelTester.
 		/// </summary>
-		public static void Reset(LocalizationState language)
+		public static void Reset(LocalizationState language, bool levelTester = false)
 		{
 			Engine.Reset();
 			Application.dataPath = FindRoot();
@@ -53,6 +54,7 @@ namespace Host
 			Scenes.Language = language;
 			Scenes.Register();
 			started = false;
+			tester = levelTester;
 		}
 
 		public static void Start()
@@ -60,7 +62,14 @@ namespace Host
 			if(!started)
 			{
 				started = true;
-				Scenes.Boot();
+				if(tester)
+				{
+					Scenes.Tester();
+				}
+				else
+				{
+					Scenes.Boot();
+				}
 				Engine.Frame(FRAME);
 			}
 		}

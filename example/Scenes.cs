@@ -57,6 +57,21 @@ namespace Host
 			return main;
 		}
 
+		/// <summary>
+		/// The debug start: a test scene with the LevelTester and what a level needs beyond the five
+		/// scenes it loads: the music, the level data and the song selection that answers its queries.
+		/// </summary>
+		public static LevelTester Tester()
+		{
+			Audio();
+			LevelDataScene();
+			LevelSelect();
+			SceneKit scene = new SceneKit();
+			LevelTester tester = scene.Root("LevelTester").AddComponent<LevelTester>();
+			scene.Activate();
+			return tester;
+		}
+
 		private static void PokktScene()
 		{
 			SceneKit scene = new SceneKit();
@@ -95,7 +110,7 @@ namespace Host
 		private static void Player()
 		{
 			SceneKit scene = new SceneKit();
-			GameObject player = scene.Root("Player", LaneX[1]);
+			GameObject player = scene.Root("Player");
 			GameObject view = Child(player, "PlayerView");
 			view.AddComponent<Animation>();
 			GameObject run1 = Child(view, "BriredexRun01", active: false);
@@ -109,7 +124,7 @@ namespace Host
 				Add<LaneXPosCopier>(validator, "laneIndex", i);
 				validators[i] = Add<NodeCollisionValidator>(validator, "sphere", sphere, "index", i);
 			}
-			GameObject missed = Child(player, "MissedNodeDetector", 640 - LaneX[1], 0, -1);
+			GameObject missed = Child(player, "MissedNodeDetector", 640, 0, -1);
 			Add<BoxCollider>(missed, "size", new Vector3(1280, 100, 0.5f), "isTrigger", true);
 			Add<MissedSoundNodeDetector>(missed, "signalToDispatch", GameSignals.SOUND_NODE_MISSED.Name);
 			Add<NodeValidatorController>(scene.Root("NodeValidatorController"), "validators", validators);

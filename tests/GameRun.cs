@@ -26,7 +26,7 @@ namespace Game.Tests
 		public static void ToTitle(params string[] prefs)
 		{
 			Boot(prefs);
-			Run("wait 0.5", "signal Skipstoryboard", "wait 1");
+			Run("wait 1", "signal Skipstoryboard", "wait 1");
 		}
 
 		public static void ToLevelSelect(params string[] prefs)

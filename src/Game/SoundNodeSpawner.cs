@@ -86,7 +86,6 @@ namespace Game
 			
 			playerTransform = QuerySystem.Query<Transform>("ResolvePlayerTransform");
 			songReadyTime = QuerySystem.Query<float>("GetReadyTime");
-			playerVelocity = QuerySystem.Query<float>("GetPlayerVelocity");
 			
 			lanes = new Transform[NUM_LANES];
 			for(int i = 0; i < NUM_LANES; i++)
@@ -130,6 +129,7 @@ namespace Game
 						// The player's z at the start of ready is captured here, and every node
 						// position is an offset from it.
 						positionOnBegin = this.playerTransform.position.z;
+						playerVelocity = QuerySystem.Query<float>("GetPlayerVelocity");
 						// The song and cursor are set again on every start, so a newly parsed song
 						// is picked up and spawning begins at the first node.
 						song = source.Song;

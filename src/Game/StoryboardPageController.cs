@@ -30,6 +30,7 @@ namespace Game
 						Assertion.AssertNotEmpty(inputLayerName);		
 			Assertion.AssertNotNull(view);
 			GameSignals.OPEN_STORYBOARD.AddListener(OpenStoryboard);
+			GameSignals.SKIPSTORYBOARD.AddListener(SkipStoryboard);
 			
 			PrepareFsm();
 		}
@@ -38,6 +39,7 @@ namespace Game
 		private void OnDestroy()
 		{
 			GameSignals.OPEN_STORYBOARD.RemoveListener(OpenStoryboard);
+			GameSignals.SKIPSTORYBOARD.RemoveListener(SkipStoryboard);
 		}
 
 		
