@@ -1,5 +1,6 @@
 // The host program: plays the engine's part, starts the game from Main and feeds it the player's commands.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -17,6 +18,12 @@ namespace Host
 		public const float FRAME = 0.02f;
 		private static bool started;
 		private static bool tester;
+
+		/// <summary>
+		/// The store's coupon service on 127.0.0.1 (a free port), where the title scene points
+		/// RedeemButton; each reset starts a fresh one.
+		/// </summary>
+		public static Store.CouponService Coupons { get; private set; }
 
 		public static int Main(string[] args)
 		{
@@ -53,6 +60,9 @@ namespace Host
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Scenes.Language = language;
 			Scenes.Register();
+			Coupons?.Stop();
+			Coupons = new Store.CouponService(0, null, null);
+			Coupons.Start();
 			started = false;
 			tester = levelTester;
 		}
@@ -74,10 +84,14 @@ namespace Host
 			}
 		}
 
-		public static void Wait(float seconds)
+		/// <summary>
+		/// Runs frames at once, or paced by the clock (for answers from the network).
+		/// </summary>
+		public static void Wait(float seconds, bool realTime = false)
 		{
 			for(float t = 0; t < seconds - 0.0001f; t += FRAME)
 			{
+				System.Threading.Thread.Sleep(realTime ? 20 : 0);
 				Engine.Frame(FRAME);
 			}
 		}
@@ -104,6 +118,9 @@ namespace Host
 			{
 			case "wait":
 				Wait(Number(rest[0]));
+				return;
+			case "sleep":
+				Wait(Number(rest[0]), true);
 				return;
 			case "key":
 				Input.SetKeyDown((KeyCode)Enum.Parse(typeof(KeyCode), rest[0], true));
@@ -135,12 +152,43 @@ namespace Host
 			case "net":
 				Application.internetReachability = rest[0] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
 				return;
+			case "worldscale":
+				((TimeReferenceManager)UnityEngine.Object.FindObjectOfType(typeof(TimeReferenceManager))).SetWorldTimeScale(Number(rest[0]));
+				return;
+			case "login":
+				FB.IsLoggedIn = FB_PSN.Instance.FBChecker = true;
+				return;
+			case "call":
+				Call(rest[0], rest[1], rest.Skip(2).ToArray());
+				break;
+			case "trigger":
+				Find(rest[0]).GetComponent<VisBaseTrigger>().OnTriggered(1, 0, 1, 1);
+				break;
+			case "drag":
+				Drag(new Vector3(Number(rest[0]), Number(rest[1]), 0), new Vector3(Number(rest[2]), Number(rest[3]), 0));
+				return;
+			case "inspect":
+				Console.Write(Inspect(Find(rest[0])));
+				return;
 			case "show":
 				Console.Write(Show());
 				return;
 			default:
 				throw new ArgumentException("unknown command " + words[0]);
 			}
+			Engine.Frame(FRAME);
+		}
+
+		/// <summary>
+		/// Presses mouse button 0 at one point, holds it at the other for a frame and releases it there.
+		/// </summary>
+		public static void Drag(Vector3 from, Vector3 to)
+		{
+			Input.SetMouse(from, true, true, false);
+			Engine.Frame(FRAME);
+			Input.SetMouse(to, false, true, false);
+			Engine.Frame(FRAME);
+			Input.SetMouse(to, false, false, true);
 			Engine.Frame(FRAME);
 		}
 
@@ -170,6 +218,22 @@ namespace Host
 		}
 
 		/// <summary>
+		/// Calls a public method of a component, found by its class, as a UI event set in the scene
+		/// does (an inactive object's too); each word is read as its parameter's type, an object by name.
+		/// </summary>
+		public static void Call(string component, string method, params string[] words)
+		{
+			Type type = typeof(Main).Assembly.GetTypes().First(t => t.Name == component);
+			MethodInfo getComponent = typeof(GameObject).GetMethod("GetComponent").MakeGenericMethod(type);
+			object target = Engine.Objects.Select(o => getComponent.Invoke(o, null)).First(c => c != null);
+			MethodInfo call = type.GetMethod(method);
+			object[] arguments = call.GetParameters().Select((p, i) => i >= words.Length ? (p.ParameterType == typeof(string) ? "" : null)
+				: p.ParameterType == typeof(GameObject) ? Engine.Objects.First(o => o.name == words[i])
+				: Convert.ChangeType(words[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+			call.Invoke(target, arguments);
+		}
+
+		/// <summary>
 		/// An active object by name, its path given with slashes where names repeat.
 		/// </summary>
 		public static GameObject Find(string name)
@@ -183,7 +247,7 @@ namespace Host
 		}
 
 		/// <summary>
-		/// The screen: every active object, indented under its parent, with its text.
+		/// The screen: every active object, indented under its parent, with its text; then the skybox.
 		/// </summary>
 		public static string Show()
 		{
@@ -192,7 +256,37 @@ namespace Host
 			{
 				Show(go, 0, screen);
 			}
-			return screen.ToString();
+			return screen.Append(RenderSettings.skybox != null ? "Skybox: " + RenderSettings.skybox.name + "\n" : "").ToString();
+		}
+
+		/// <summary>
+		/// What an object holds that the screen doesn't show: its place, its glow colour, drag,
+		/// pause flag and animator flags.
+		/// </summary>
+		public static string Inspect(GameObject go)
+		{
+			StringBuilder text = new StringBuilder(go.name + " at " + go.transform.position + "\n");
+			GlowColorAnimation glow = go.GetComponent<GlowColorAnimation>();
+			if(glow != null)
+			{
+				text.AppendLine("glow colour " + glow.glowMaterial.GetColor("_GlowColorMult"));
+			}
+			TouchDrag drag = go.GetComponent<TouchDrag>();
+			if(drag != null)
+			{
+				text.AppendLine("dragging " + drag.DragStarted + ", drag " + drag.GetDisplacementDueToDrag() + ", velocity step " + drag.GetDisplacementDueToVelocity());
+			}
+			ButtonDetection detection = go.GetComponent<ButtonDetection>();
+			if(detection != null)
+			{
+				text.AppendLine("paused " + detection.paused);
+			}
+			Animator animator = go.GetComponent<Animator>();
+			if(animator != null)
+			{
+				text.AppendLine("animator " + string.Join(", ", SceneKit.Get<Dictionary<string, bool>>(animator, "m_Bools")));
+			}
+			return text.ToString();
 		}
 
 		private static void Show(GameObject go, int depth, StringBuilder screen)

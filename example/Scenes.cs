@@ -59,16 +59,17 @@ namespace Host
 
 		/// <summary>
 		/// The debug start: a test scene with the LevelTester and what a level needs beyond the five
-		/// scenes it loads: the music, the level data and the song selection that answers its queries.
+		/// scenes it loads: the music, the level data and the song selection that answers its queries
+		/// (loaded after them, as its drag needs the System scene's time).
 		/// </summary>
 		public static LevelTester Tester()
 		{
 			Audio();
 			LevelDataScene();
-			LevelSelect();
 			SceneKit scene = new SceneKit();
 			LevelTester tester = scene.Root("LevelTester").AddComponent<LevelTester>();
 			scene.Activate();
+			Application.LoadLevelAdditive("LevelSelect");
 			return tester;
 		}
 
@@ -130,10 +131,11 @@ namespace Host
 			Add<NodeValidatorController>(scene.Root("NodeValidatorController"), "validators", validators);
 
 			Camera playCamera = Child(player, "PlayerCamera", 0, 2, -4).AddComponent<Camera>();
-			GameObject introRig = scene.Root("IntroCamera", LaneX[1], 4, -8);
-			Camera introCamera = introRig.AddComponent<Camera>();
-			introRig.AddComponent<Animator>();
-			introRig.AddComponent<StartCameraController>();
+			GameObject intro = scene.Root("IntroCamera", LaneX[1], 4, -8);
+			Camera introCamera = intro.AddComponent<Camera>();
+			intro.AddComponent<Animator>();
+			intro.AddComponent<StartCameraController>();
+			GameObject introRig = Child(intro, "IntroRig");
 			GameObject playRig = scene.Root("PlayCameraRig", active: false);
 			Add<CameraSwitcher>(scene.Root("CameraSwitcher"), "CameraList", new[] { introRig, playRig }, "PlayerCameras", new[] { playCamera, introCamera });
 
@@ -286,15 +288,17 @@ namespace Host
 			GameObject redeemWindow = Child(content, "RedeemWindow");
 			Child(redeemWindow, "CodeWindow").AddComponent<CodeMenu>();
 			GameObject error = Child(redeemWindow, "ErrorWindow", active: false);
-			Add<RedeemButton>(Child(redeemWindow, "RedeemButton"), "m_ErrorWindow", error);
+			GameObject redeem = Child(redeemWindow, "RedeemButton");
+			Add<RedeemButton>(redeem, "m_ErrorWindow", error, "url", Program.Coupons.BaseUrl + "api/v2/coupons.json");
+			Add<tk2dUIItem>(redeem, "sendMessageTarget", redeem, "SendMessageOnClickMethodName", "OnRedeemCoupon");
 			for(int i = 0; i < 3; i++)
 			{
-				Child(Child(content, "Coupon" + i), "Active", active: false);
+				Child(Child(content, "Coupon" + i), "Active", active: i == 0);
 			}
 			Add<PSNManager>(psn, "PSNPrefab", api, "PSNFB", api, "fbLoginWindow", Child(psn, "FBLoginWindow", active: false),
 				"vouchWindow", voucher, "vouchContent", content, "myUI", ui, "myFBAPI", api,
 				"NoInternetConnection", Child(voucher, "NoInternetConnection", active: false),
-				"psnb", Child(view, "PSNButton"), "fbb", Child(view, "FBButton"), "hintb", Child(view, "HintButton"), "privacyb", Child(view, "PrivacyButton"));
+				"psnb", Button(view, "PSNButton", psn, "Voucher").gameObject, "fbb", Child(view, "FBButton"), "hintb", Child(view, "HintButton"), "privacyb", Child(view, "PrivacyButton"));
 			scene.Activate();
 		}
 
@@ -394,7 +398,6 @@ namespace Host
 			tk2dTextMesh text = Label(score, "PSNText");
 			text.gameObject.AddComponent<PSNTextACtive>();
 			Add<PSNScore>(score, "psnText", text.gameObject);
-			Button(view, "PSNScoreButton", score, "ScoreSet");
 			scene.Activate();
 		}
 

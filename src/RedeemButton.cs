@@ -10,6 +10,7 @@ using UnityEngine;
 public class RedeemButton : MonoBehaviour 
 {
 	[SerializeField] private GameObject m_ErrorWindow;
+	[SerializeField] private string url = "https://store.example/api/v2/coupons.json";
 	
 	/* Code Initial Values**/
 	public float m_discount;
@@ -105,7 +106,6 @@ public class RedeemButton : MonoBehaviour
 		string UserName = "store-api-user";
 		string Password = "YOUR_API_TOKEN";		
 		
-		string url = "https://store.example/api/v2/coupons.json";
 		string type = string.Empty;
 		string entity = "categories";
 		m_code = GenerateRandomCode();

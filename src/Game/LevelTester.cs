@@ -24,8 +24,9 @@ namespace Game
 
         IEnumerator OpenLevel ()
         {
-            // Dispatch one frame later, once the additive scenes exist and LevelManager has
-            // subscribed to LOAD_LEVEL.
+            // Dispatch two frames later: the additive scenes exist after one, and the player's
+            // movement prepares its state machine one frame after waking.
+            yield return null;
             yield return null;
 
             GameSignals.LOAD_LEVEL.Dispatch();

@@ -19,12 +19,6 @@ namespace BestHTTP
 	/// </summary>
 	public class HTTPRequest : IEnumerator
 	{
-		/// <summary>
-		/// Not the kit's: scheme and authority ("https://store.example") to send to another base
-		/// ("http://127.0.0.1:5000"), so the host can point a hard-coded address at a local service.
-		/// </summary>
-		public static readonly Dictionary<string, Uri> Redirects = new Dictionary<string, Uri>();
-
 		private static readonly HttpClient s_client = new HttpClient(new SocketsHttpHandler { UseProxy = false, UseCookies = false }) { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
 
 		private readonly Dictionary<string, string> m_headers = new Dictionary<string, string>();
@@ -100,13 +94,7 @@ namespace BestHTTP
 
 		private HttpRequestMessage BuildMessage()
 		{
-			Uri target = Uri;
-			Uri redirect;
-			if (Redirects.TryGetValue(Uri.GetLeftPart(UriPartial.Authority), out redirect))
-			{
-				target = new Uri(redirect, Uri.PathAndQuery);
-			}
-			HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(MethodType.ToString().ToUpperInvariant()), target);
+			HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(MethodType.ToString().ToUpperInvariant()), Uri);
 			message.Content = new ByteArrayContent(RawData ?? new byte[0]);
 			if (DisableCache)
 			{
