@@ -195,7 +195,8 @@ namespace Host
 			SongNodesSource source = nodes.AddComponent<SongNodesSource>();
 			Add<SoundNodeSpawner>(nodes, "source", source, "prefabManager", pool, "lowPrefab", prefabNames[0], "mid1Prefab", prefabNames[1], "mid2Prefab", prefabNames[2], "highPrefab", prefabNames[3]);
 			Add<SoundNodesController>(nodes, "prefabManager", pool);
-			Add<SpawnSoundNodeTrigger>(scene.Root("BeatNode", LaneX[0], 0, 40), "pool", pool, "prefabName", prefabNames[0]);
+			// A node it spawns lies ahead of the start, so a running player passes it and it is reclaimed.
+			Add<SpawnSoundNodeTrigger>(scene.Root("BeatNode", LaneX[0], 0, 12), "pool", pool, "prefabName", prefabNames[0]);
 
 			GameObject misses = scene.Root("MissedSoundNodesHandler");
 			Add<MissedSoundNodesHandler>(misses, "SFXFail", SceneKit.Audio(misses, "SFXFail", AudioClip.Create("Fail", 22050, 1, 44100, false)).gameObject);
@@ -346,7 +347,8 @@ namespace Host
 			select.AddComponent<SongPreviewController>();
 			GameObject drag = scene.Root("WorldDrag");
 			Add<InputProcessor>(drag, "layerName", "LevelSelect", "referenceCamera", Child(drag, "DragCamera").AddComponent<Camera>());
-			Add<TouchDrag>(drag, "timeReferenceName", TimeReferenceManager.WORLD_TIME);
+			// A hundred pixels a world unit: a 40-pixel drag gives 20 units a second, at rest 1.6 s after release.
+			Add<TouchDrag>(drag, "timeReferenceName", TimeReferenceManager.WORLD_TIME, "dragFactor", 0.01f);
 			scene.Activate();
 		}
 

@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class MultiTouchSample : MonoBehaviour
 {
-	/// <summary>
-	/// This field initializer runs when the component is constructed, not once per frame.
-	/// </summary>
 	Touch myTouch = Input.GetTouch(0);
 	
 	void Start()
@@ -16,7 +13,7 @@ public class MultiTouchSample : MonoBehaviour
 		Touch[] myTouches = Input.touches;
 		for (int i = 0; i < Input.touchCount; i++)
 		{
-			Debug.Log(myTouch.tapCount.ToString() ); 
+			Debug.Log(myTouches[i].tapCount.ToString() ); 
 		}
 	}
 }

@@ -40,6 +40,7 @@ namespace Game.Tests
 				Assert.True(Logged("Analytics: Neon Drift = " + (Difficulty)i));
 				Assert.Equal(velocities[i], QuerySystem.Query<float>("GetPlayerVelocity"));
 				Assert.True(Logged("Loading level: Level1"));
+				Assert.True(Logged("Audio: Bgm stops Neon Drift"));
 				Assert.Equal("Neon Drift", Find("Playing").GetComponent<AudioSource>().clip.name);
 				Assert.Equal(nodes[i], Find("SoundNodes").GetComponent<SongNodesSource>().Song.Count);
 				Assert.True(Active("SongTitle"));
@@ -103,6 +104,26 @@ namespace Game.Tests
 			Assert.True(Find("RemnantCount2").transform.localScale.x > 1.05f);
 			Run("wait 1");
 			Assert.False(Active("Nice"));
+		}
+
+		[Fact]
+		public void EachTenthComboStepRaisesTheMultiplierUpToFiveWithItsPraise()
+		{
+			Boot();
+			NodeCollisionValidator validator = Find("Validator0").GetComponent<NodeCollisionValidator>();
+			PrefabManager pool = Find("SoundNodes").GetComponent<PrefabManager>();
+			string[] badges = { "Multiplier2x", "Multiplier3x", "Multiplier4x", "Multiplier5x" };
+			string[] praises = { "Nice", "Awesome", "Excellent", "Perfect" };
+			for(int hit = 1; hit <= 45; hit++)
+			{
+				pool.Request("LowNode", validator.transform.position, Quaternion.identity);
+				validator.CheckNode();
+				int step = System.Math.Min(hit / 10, 4);
+				Assert.Equal(Enumerable.Range(1, 4).Select(i => i == step), badges.Select(Active));
+				Assert.Equal(Enumerable.Range(1, 4).Select(i => i == step && hit % 10 == 0 && hit <= 40), praises.Select(Active));
+				Run("wait 1");
+			}
+			Assert.Equal("129", Text("RemnantCount0"));
 		}
 
 		[Fact]
