@@ -234,7 +234,7 @@ namespace Host
 		}
 
 		/// <summary>
-		/// An active object by name, its path given with slashes where names repeat.
+		/// An active object by name.
 		/// </summary>
 		public static GameObject Find(string name)
 		{
