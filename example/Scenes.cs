@@ -68,6 +68,7 @@ namespace Host
 			LevelDataScene();
 			SceneKit scene = new SceneKit();
 			LevelTester tester = scene.Root("LevelTester").AddComponent<LevelTester>();
+			scene.Root("PSNManager").AddComponent<PSNManager>();
 			scene.Activate();
 			Application.LoadLevelAdditive("LevelSelect");
 			return tester;

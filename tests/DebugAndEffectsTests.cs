@@ -31,11 +31,13 @@ namespace Game.Tests
 			Assert.True(Logged("Audio: Playing plays Neon Drift"));
 			Assert.True(Find("Player").transform.position.z > 10);
 			Assert.DoesNotContain(Engine.Objects, o => o.name == "TitleScreen" || o.name == "GameMenu");
+			Assert.True(Find("IntroCamera").GetComponent<Animator>().GetBool("Start"));
+			Run("key Space");
+			Assert.True(Logged("Warning: Victory Signal Dispatched"));
+			Assert.False(Find("IntroCamera").GetComponent<Animator>().GetBool("Start"));
 
 			ToTitle("pref DateSaved 2020-01-01 00:00:00");
 			Run("key Space");
-			Assert.True(Logged("Warning: Victory Signal Dispatched"));
-			Assert.True(Active("EasyView"));
 			Assert.Equal(DateTime.UtcNow.Date, DateTime.Parse(PlayerPrefs.GetString("DateSaved")).Date);
 		}
 
