@@ -61,7 +61,7 @@ namespace Host
 			Scenes.Language = language;
 			Scenes.Register();
 			Coupons?.Stop();
-			Coupons = new Store.CouponService(0, null, null);
+			Coupons = new Store.CouponService();
 			Coupons.Start();
 			started = false;
 			tester = levelTester;
@@ -230,7 +230,11 @@ namespace Host
 			object[] arguments = call.GetParameters().Select((p, i) => i >= words.Length ? (p.ParameterType == typeof(string) ? "" : null)
 				: p.ParameterType == typeof(GameObject) ? Engine.Objects.First(o => o.name == words[i])
 				: Convert.ChangeType(words[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-			call.Invoke(target, arguments);
+			object result = call.Invoke(target, arguments);
+			if(call.ReturnType != typeof(void))
+			{
+				Console.WriteLine(component + "." + method + " = " + result);
+			}
 		}
 
 		/// <summary>

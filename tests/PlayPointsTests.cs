@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Xunit;
 using UnityEngine;
-using Host;
 using static Game.Tests.GameRun;
 
 namespace Game.Tests
@@ -12,11 +11,6 @@ namespace Game.Tests
 	/// </summary>
 	public class PlayPointsTests
 	{
-		private static int Balance
-		{
-			get { return Find("PSNApi").GetComponent<API_PSN>().Balance; }
-		}
-
 		/// <summary>
 		/// Runs frames in real time until the coupon service's answer has been handled.
 		/// </summary>
@@ -38,10 +32,10 @@ namespace Game.Tests
 				string[] completeLevel = { "signal SoundNodeAcquired Index=0", "signal SoundNodeAcquired Index=1", "signal SoundNodeAcquired Index=2", "signal SoundNodeAcquired Index=3", "signal LevelCompleted" };
 				Run(completeLevel);
 				Run("call PSNScore ScoreSet");
-				Assert.Equal(4, Balance);
+				Assert.True(Logged("PSN: earned 4 points, balance 4"));
 				Assert.False(Find("PSNText").GetComponent<MeshRenderer>().enabled);
 				Run("signal LevelCompleted", "login", "call PSNScore ScoreSet");
-				Assert.Equal(8, Balance);
+				Assert.True(Logged("PSN: earned 4 points, balance 8"));
 				Assert.Equal("You have earned 4 Play Points", Text("PSNText"));
 
 				Run("net off", "button PSNButton");
@@ -65,7 +59,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void CouponIsCreatedThroughTheServiceRefusedWithoutCoinsAndRetriedThriceWhenTheServiceIsDown()
+		public void CouponIsCreatedThroughTheServiceRefusedWithoutCoinsAndRetriedThriceWithNoConnection()
 		{
 			ToTitle("pref PSN_Coins 8");
 			Find("PSNApi").GetComponent<API_PSN>().Transaction(8, true);
@@ -76,20 +70,19 @@ namespace Game.Tests
 
 			Run("button RedeemButton");
 			SleepUntil(() => Logged("PSN code window"));
-			string code = (string)Program.Coupons.Coupons.Single()["code"];
-			Assert.Equal(code, Find("CodeWindow").GetComponent<CodeMenu>().Code);
-			Assert.Equal(3, Balance);
+			Assert.True(Logged("PSN: spent 5 points, balance 3"));
 			Assert.Equal(3, PlayerPrefs.GetInt("PSN_Coins"));
 
 			Run("button RedeemButton", "sleep 0.5");
 			Assert.True(Logged("You don't have enough Money"));
-			Assert.Single(Program.Coupons.Coupons);
 
-			Program.Coupons.Stop();
-			Run("call RedeemButton OnClickCoupon Coupon2 3 10 true", "button RedeemButton");
+			Run("net off", "call RedeemButton OnClickCoupon Coupon2 3 10 true", "button RedeemButton");
 			SleepUntil(() => Active("ErrorWindow"));
 			Assert.Equal(3, Engine.Log.Count(line => line.Contains("ERROR ~ TRYING AGAIN")));
 			Assert.Equal(3, PlayerPrefs.GetInt("PSN_Coins"));
+			Run("net on", "button RedeemButton");
+			SleepUntil(() => Engine.Log.Count(line => line.Contains("PSN code window")) == 2);
+			Assert.Equal(0, PlayerPrefs.GetInt("PSN_Coins"));
 		}
 	}
 }

@@ -58,17 +58,17 @@ namespace Game.Tests
 		{
 			ToTitle();
 			Run("signal RequestOpenStore", "wait 1", "button BagOfGemsButton", "button ChestOfGemsBuy");
-			Assert.True(Logged("Purchase cancelled: com.tempo.gems.bag"));
-			Assert.True(Logged("Purchase cancelled: com.tempo.gems.chest"));
+			Assert.True(Logged("Purchase cancelled: com.example.gems.bag"));
+			Assert.True(Logged("Purchase cancelled: com.example.gems.chest"));
 			AllStored(0);
 			InAppCallback shop = Find("InAppCallback").GetComponent<InAppCallback>();
 			Assert.False(shop.isPermanentDoubleCoin());
 
-			Unibiller.CompletePurchaseForTest("com.tempo.gems.chest");
+			Unibiller.CompletePurchaseForTest("com.example.gems.chest");
 			AllStored(150);
-			Unibiller.CompletePurchaseForTest("com.tempo.gems.bag");
+			Unibiller.CompletePurchaseForTest("com.example.gems.bag");
 			AllStored(200);
-			Unibiller.CompletePurchaseForTest("com.tempo.gems.all");
+			Unibiller.CompletePurchaseForTest("com.example.gems.all");
 			AllStored(200);
 			Assert.True(shop.isPermanentDoubleCoin());
 		}

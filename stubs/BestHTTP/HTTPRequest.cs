@@ -15,7 +15,8 @@ namespace BestHTTP
 
 	/// <summary>
 	/// Send() starts the request on a worker; MoveNext returns true until the answer is in, then
-	/// calls back once from the caller's thread, with null when the request failed or timed out.
+	/// calls back once from the caller's thread, with null when the request failed or timed out, or
+	/// was sent with no connection.
 	/// </summary>
 	public class HTTPRequest : IEnumerator
 	{
@@ -50,7 +51,12 @@ namespace BestHTTP
 
 		public HTTPRequest Send()
 		{
-			if (m_task == null)
+			if (m_task == null && UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.NotReachable)
+			{
+				m_error = new HttpRequestException("no connection");
+				m_task = Task.FromResult<HTTPResponse>(null);
+			}
+			else if (m_task == null)
 			{
 				HttpRequestMessage message = BuildMessage();
 				TimeSpan timeout = Timeout;

@@ -8,11 +8,6 @@ public class API_PSN : MonoBehaviour
 	[SerializeField] private int m_balance;
 	[SerializeField] private float m_multiplier = 1f;
 
-	public int Balance
-	{
-		get { return m_balance; }
-	}
-
 	private void Awake()
 	{
 		Instance = this;
@@ -24,15 +19,10 @@ public class API_PSN : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Earned points are added to the account, spent ones taken from it; a spend past the balance is refused.
+	/// Earned points are added to the account, spent ones taken from it.
 	/// </summary>
 	public void Transaction(int points, bool earned)
 	{
-		if (!earned && points > m_balance)
-		{
-			Debug.LogWarning("PSN: refused spending " + points + " points, balance " + m_balance);
-			return;
-		}
 		m_balance += earned ? points : -points;
 		Debug.Log("PSN: " + (earned ? "earned " : "spent ") + points + " points, balance " + m_balance);
 	}

@@ -10,11 +10,6 @@ public class CodeMenu : MonoBehaviour
 	[SerializeField] private string m_mysteryLink;
 	[SerializeField] private string m_mysteryName;
 
-	public string Code
-	{
-		get { return m_code; }
-	}
-
 	public void ChangeCode(string code, int cost, float discount, bool isPercentage, string mysteryLink, string mysteryName)
 	{
 		m_code = code;

@@ -7,15 +7,15 @@ using UnityEngine;
 /// <summary>
 /// The inventory is the text resource "unibillInventory.json":
 /// {"items":[{"id":"com.example.gems1"}, ...]} (other keys of an item are ignored).
-/// Purchase counts are kept in PlayerPrefs under "Unibill.PurchaseCount." + id.
+/// Purchase counts are kept in memory and cleared by Engine.Reset.
 /// </summary>
 public static class Unibiller
 {
 	private const string INVENTORY = "unibillInventory.json";
-	private const string COUNT_KEY = "Unibill.PurchaseCount.";
 
 	private static PurchasableItem[] s_items = new PurchasableItem[0];
 	private static string[] s_errors = new string[0];
+	internal static readonly Dictionary<string, int> s_counts = new Dictionary<string, int>();
 
 	public static event Action<UnibillState> onBillerReady;
 	public static event Action<PurchasableItem> onPurchaseCancelled;
@@ -37,7 +37,7 @@ public static class Unibiller
 	}
 
 	/// <summary>
-	/// Reads the inventory, adds the runtime items if any, and raises onBillerReady at once.
+	/// Reads the inventory and raises onBillerReady at once.
 	/// </summary>
 	public static void Initialise(List<PurchasableItem> runtimeItems)
 	{
@@ -63,10 +63,6 @@ public static class Unibiller
 				errors.Add("Unreadable inventory " + INVENTORY + ": " + e.Message);
 			}
 		}
-		if (runtimeItems != null)
-		{
-			items.AddRange(runtimeItems);
-		}
 		s_items = items.ToArray();
 		s_errors = errors.ToArray();
 		UnibillState state = errors.Count == 0 ? UnibillState.SUCCESS : (items.Count > 0 ? UnibillState.SUCCESS_WITH_ERRORS : UnibillState.CRITICAL_ERROR);
@@ -85,7 +81,8 @@ public static class Unibiller
 
 	public static int GetPurchaseCount(PurchasableItem item)
 	{
-		return PlayerPrefs.GetInt(COUNT_KEY + item.Id, 0);
+		int count;
+		return s_counts.TryGetValue(item.Id, out count) ? count : 0;
 	}
 
 	/// <summary>
@@ -99,8 +96,7 @@ public static class Unibiller
 		{
 			throw new ArgumentException("No purchasable item " + id);
 		}
-		PlayerPrefs.SetInt(COUNT_KEY + id, GetPurchaseCount(item) + 1);
-		PlayerPrefs.Save();
+		s_counts[id] = GetPurchaseCount(item) + 1;
 		Debug.Log("Unibill: purchase of " + id + " completed");
 		Raise(ref onPurchaseCompleteEvent, new PurchaseEvent(item));
 	}

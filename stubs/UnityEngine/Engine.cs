@@ -127,6 +127,7 @@ namespace UnityEngine
 			Input.mousePosition = new Vector3(0f, 0f, 0f);
 			Physics.s_overlaps.Clear();
 			PlayerPrefs.s_values.Clear();
+			Unibiller.s_counts.Clear();
 			Application.loadedLevelName = string.Empty;
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			RenderSettings.skybox = null;
