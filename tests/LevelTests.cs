@@ -191,9 +191,13 @@ namespace Game.Tests
 			Run("signal CancelGameexit");
 			Assert.False(Active("RestartDialog"));
 			Assert.True(Active("PauseObjects"));
+			int gateEnters = 0;
+			Signal.SignalListener countGate = parameters => gateEnters++;
+			GameSignals.SHOW_GUIDELINES.AddListener(countGate);
 			Run("signal RequestGamerestart", "signal GamemenuRestartRequested", "wait 0.5");
 			Assert.False(Active("PauseMenu"));
 			Assert.Equal(2, Engine.Log.Count(line => line == "Loading level: Level1"));
+			Assert.Single(Engine.Objects, o => o.name == "Level1Environment");
 			Assert.InRange(PlayerZ, 0.1f, 0.3f);
 
 			Find("TimeReferenceManager").GetComponent<TimeReferenceManager>().SetWorldTimeScale(0.5f);
@@ -201,6 +205,10 @@ namespace Game.Tests
 			Run("wait 1");
 			Assert.Equal(z + 0.5f, PlayerZ, 1);
 			Assert.Equal(0.5f, TimeReferencePool.GetInstance().Get(TimeReferenceManager.WORLD_TIME).TimeScale);
+			Run("wait 4");
+			GameSignals.SHOW_GUIDELINES.RemoveListener(countGate);
+			// One gate, entered once by each of the runner's four validators and its missed-node detector.
+			Assert.Equal(5, gateEnters);
 
 			Run("signal PauseRequested", "signal RequestGamequit");
 			Assert.True(Active("QuitDialog"));
@@ -208,6 +216,8 @@ namespace Game.Tests
 			Assert.True(Active("LevelSelectView"));
 			Assert.False(Active("PauseMenu"));
 			Assert.True(Logged("Audio: Playing stops Neon Drift"));
+			Run("signal NextSong", "wait 0.5", "button EasyButton", "wait 0.5");
+			Assert.Single(Engine.Objects, o => o.name.EndsWith("Environment"));
 		}
 	}
 }

@@ -14,7 +14,9 @@ namespace Game.Tests
 		{
 			ToLevelSelect();
 			Assert.False(Active("LockedView"));
-			Run("signal NextSong", "wait 0.5", "signal NextSong", "wait 0.5");
+			Run("signal NextSong", "wait 0.5");
+			Assert.True(Active("HardLocked"));
+			Run("signal NextSong", "wait 0.5");
 			Assert.Equal("Last Signal", Text("SongNameLabel"));
 			Assert.True(Active("LockedView"));
 			Assert.False(Active("Difficulties"));
@@ -32,6 +34,8 @@ namespace Game.Tests
 			Run("signal RequestUnlockSong", "signal ConfirmSongUnlock", "wait 0.1");
 			Assert.False(Active("LockedView"));
 			Assert.True(Active("Difficulties"));
+			Assert.True(Active("HardLevel"));
+			Assert.False(Active("HardLocked"));
 			Assert.Equal(2, Stored(3));
 			Assert.Equal("2", Text("StoredGemCount3"));
 			Assert.Equal("LevelSelect", QuerySystem.Query<string>("GetTopInputLayer"));

@@ -553,6 +553,9 @@ namespace Game
 		void OnSongUnlocked(ISignalParameters parameters)
 		{
 			ShowAsUnlocked();
+			CurrentSongUnlocked = false;
+			CheckNormalSelectedSongLevel(parameters);
+			CheckHardSelectedSongLevel(parameters);
 		}
 	}
 }

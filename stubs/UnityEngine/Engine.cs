@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -32,7 +33,8 @@ namespace UnityEngine
 		private static readonly List<MonoBehaviour> s_starts = new List<MonoBehaviour>();
 		private static readonly List<Object> s_destroyQueue = new List<Object>();
 		private static readonly Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
-		private static readonly List<KeyValuePair<string, AsyncOperation>> s_loads = new List<KeyValuePair<string, AsyncOperation>>();
+		private static readonly List<(string name, AsyncOperation operation, bool replace)> s_loads = new List<(string, AsyncOperation, bool)>();
+		private static readonly List<GameObject> s_level = new List<GameObject>();
 		private static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
 
 		/// <summary>
@@ -117,6 +119,7 @@ namespace UnityEngine
 			s_destroyQueue.Clear();
 			s_scenes.Clear();
 			s_loads.Clear();
+			s_level.Clear();
 			s_frame = 0;
 			Time.s_time = 0;
 			Time.s_unscaledTime = 0;
@@ -350,24 +353,30 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void QueueLoad(string name, AsyncOperation operation)
+		internal static void QueueLoad(string name, AsyncOperation operation, bool replace)
 		{
-			s_loads.Add(new KeyValuePair<string, AsyncOperation>(name, operation));
+			s_loads.Add((name, operation, replace));
 		}
 
 		/// <summary>
-		/// Builds the requested levels in request order, including those asked for while building.
+		/// Builds the requested levels in request order, including those asked for while building. A
+		/// replacing load first destroys what the last replacing load built.
 		/// </summary>
 		private static void BuildScenes()
 		{
 			while (s_loads.Count > 0)
 			{
-				KeyValuePair<string, AsyncOperation> load = s_loads[0];
+				(string name, AsyncOperation operation, bool replace) load = s_loads[0];
 				s_loads.RemoveAt(0);
 				Action build;
-				if (s_scenes.TryGetValue(load.Key, out build))
+				if (s_scenes.TryGetValue(load.name, out build))
 				{
-					Write("Loading level: " + load.Key);
+					Write("Loading level: " + load.name);
+					List<GameObject> before = new List<GameObject>(s_objects);
+					if (load.replace)
+					{
+						s_level.ForEach(DestroyNow);
+					}
 					try
 					{
 						build();
@@ -376,15 +385,20 @@ namespace UnityEngine
 					{
 						LogException(exception);
 					}
-					Application.loadedLevelName = load.Key;
+					if (load.replace)
+					{
+						s_level.Clear();
+						s_level.AddRange(s_objects.Except(before));
+					}
+					Application.loadedLevelName = load.name;
 				}
 				else
 				{
-					Debug.LogError("Level '" + load.Key + "' couldn't be loaded because no scene is registered under that name.");
+					Debug.LogError("Level '" + load.name + "' couldn't be loaded because no scene is registered under that name.");
 				}
-				if (load.Value != null)
+				if (load.operation != null)
 				{
-					load.Value.isDone = true;
+					load.operation.isDone = true;
 				}
 			}
 		}
@@ -425,22 +439,22 @@ namespace UnityEngine
 		public static string loadedLevelName { get; internal set; } = string.Empty;
 
 		/// <summary>
-		/// Queues the level; nothing already loaded is unloaded here.
+		/// Queues the level, which replaces the level the last LoadLevel built.
 		/// </summary>
 		public static void LoadLevel(string name)
 		{
-			Engine.QueueLoad(name, null);
+			Engine.QueueLoad(name, null, true);
 		}
 
 		public static void LoadLevelAdditive(string name)
 		{
-			Engine.QueueLoad(name, null);
+			Engine.QueueLoad(name, null, false);
 		}
 
 		public static AsyncOperation LoadLevelAdditiveAsync(string name)
 		{
 			AsyncOperation operation = new AsyncOperation();
-			Engine.QueueLoad(name, operation);
+			Engine.QueueLoad(name, operation, false);
 			return operation;
 		}
 

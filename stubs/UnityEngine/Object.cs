@@ -63,7 +63,8 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad(Object target)
 		{
-			// Nothing to do: loading a level here never unloads what is already there.
+			// Nothing to do: a level load here destroys only what the last LoadLevel built, and no level
+			// scene calls this.
 		}
 
 		public static Object FindObjectOfType(Type type)
