@@ -60,16 +60,16 @@ namespace Host
 		/// <summary>
 		/// The debug start: a test scene with the LevelTester and what a level needs beyond the five
 		/// scenes it loads: the music, the level data and the song selection that answers its queries
-		/// (loaded after them, as its drag needs the System scene's time).
+		/// (loaded after them, as their timers and drag need the System scene's time).
 		/// </summary>
 		public static LevelTester Tester()
 		{
-			Audio();
-			LevelDataScene();
 			SceneKit scene = new SceneKit();
 			LevelTester tester = scene.Root("LevelTester").AddComponent<LevelTester>();
 			scene.Root("PSNManager").AddComponent<PSNManager>();
 			scene.Activate();
+			Application.LoadLevelAdditive("Audio");
+			Application.LoadLevelAdditive("LevelData");
 			Application.LoadLevelAdditive("LevelSelect");
 			return tester;
 		}

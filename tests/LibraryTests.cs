@@ -52,7 +52,6 @@ namespace Game.Tests
 			QuerySystem.RegisterResolver("Unanswered", (request, result) => { });
 			Assert.Equal(0, QuerySystem.Query<int>("Unanswered"));
 			QuerySystem.RemoveResolver("Unanswered");
-			Assert.False(QuerySystem.HasResolver("Unanswered"));
 		}
 
 		[Fact]

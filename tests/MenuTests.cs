@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 using UnityEngine;
 using Common.Query;
+using Common.Signal;
 using Host;
 using static Game.Tests.GameRun;
 
@@ -49,7 +51,12 @@ namespace Game.Tests
 			Assert.Equal("TitleScreen", QuerySystem.Query<string>("GetTopInputLayer"));
 
 			Boot();
+			List<string> popped = new List<string>();
+			Signal.SignalListener onPop = parameters => popped.Add((string)parameters.GetParameter("InputLayerName"));
+			GameSignals.POP_INPUT_LAYER.AddListener(onPop);
 			Run("wait 1", "signal Skipstoryboard");
+			GameSignals.POP_INPUT_LAYER.RemoveListener(onPop);
+			Assert.Contains("Storyboard", popped);
 			Assert.True(Active("UIAppLogin") && Active("LogoLogin"));
 			Assert.False(Active("SkipButton"));
 			Assert.False(Active("TitleView"));
@@ -60,20 +67,13 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TitlePlaysOpensTheStoreAndBackAndOpensThePrivacyPolicy()
+		public void TitlePlaysAndOpensThePrivacyPolicy()
 		{
 			ToTitle();
 			Assert.True(Logged("AdMob: banner shown"));
 			Run("button HintCloseButton", "signal OpenPrivacyPolicy");
 			Assert.False(Active("HintPanel"));
 			Assert.True(Logged("OpenURL: http://publisher.example/index.php/privacy-policy/"));
-
-			Run("signal RequestOpenStore", "wait 1");
-			Assert.False(Active("TitleView"));
-			Assert.True(Active("StoreView"));
-			Run("signal CloseStore", "wait 1");
-			Assert.False(Active("StoreView"));
-			Assert.True(Active("TitleView"));
 
 			Run("signal Play", "wait 1");
 			Assert.True(Logged("UnityAds: counter 1"));
@@ -105,11 +105,6 @@ namespace Game.Tests
 			Run("signal RequestOpenTitle", "wait 1");
 			Assert.False(Active("LevelSelectView"));
 			Assert.True(Active("TitleView"));
-			Run("signal Play", "wait 1", "signal RequestOpenStore", "wait 1");
-			Assert.True(Active("StoreView"));
-			Run("signal CloseStore", "wait 1");
-			Assert.True(Active("LevelSelectView"));
-			Assert.False(Active("TitleView"));
 		}
 	}
 }

@@ -1,9 +1,7 @@
 using Xunit;
 using UnityEngine;
 using Common.Query;
-using Game;
-using Host;
-using static Host.SceneKit;
+using static Game.Tests.GameRun;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -14,45 +12,30 @@ namespace Game.Tests
 		[Fact]
 		public void TransitionFadesOverlayInHidesViewDispatchesSignalAndFadesOutWithInputLocked()
 		{
-			Program.Reset(LocalizationState.WORLD);
-			SceneKit scene = new SceneKit();
-			scene.Root("TimeReferenceManager").AddComponent<TimeReferenceManager>();
-			scene.Root("InputLayerStack").AddComponent<InputLayerStack>();
-			GameObject director = scene.Root("ScreenDirector");
-			GameObject overlayObject = Child(director, "FadeOverlay");
-			overlayObject.AddComponent<MeshRenderer>();
-			tk2dSprite overlay = overlayObject.AddComponent<tk2dSprite>();
-			Add<ScreenDirector>(director, "fadeOverlay", overlay);
-			GameObject view = scene.Root("View");
-			scene.Activate();
+			ToLevelSelect();
+			tk2dSprite overlay = Find("FadeOverlay").GetComponent<tk2dSprite>();
+			GameObject view = Find("LevelSelectView");
 			int opened = 0;
 			Common.Signal.Signal.SignalListener onOpen = parameters => opened++;
 			GameSignals.OPEN_TITLE.AddListener(onOpen);
 			try
 			{
-				Program.Wait(0.6f);
 				Assert.Equal(0f, overlay.color.a, 2);
-				Assert.Null(QuerySystem.Query<string>("GetTopInputLayer"));
-
-				GameSignals.REQUEST_SCREEN_TRANSITION.ClearParameters();
-				GameSignals.REQUEST_SCREEN_TRANSITION.AddParameter("Signal", GameSignals.OPEN_TITLE.Name);
-				GameSignals.REQUEST_SCREEN_TRANSITION.AddParameter("ViewObject", view);
-				GameSignals.REQUEST_SCREEN_TRANSITION.Dispatch();
-				Program.Wait(0.1f);
+				Run("signal RequestOpenTitle", "wait 0.1");
 				Assert.Equal("Lock", QuerySystem.Query<string>("GetTopInputLayer"));
 				Assert.InRange(overlay.color.a, 0.1f, 0.9f);
 				Assert.True(view.activeSelf);
 				Assert.Equal(0, opened);
 
-				Program.Wait(0.2f);
+				Run("wait 0.2");
 				Assert.False(view.activeSelf);
 				Assert.Equal(1, opened);
 				Assert.Equal("Lock", QuerySystem.Query<string>("GetTopInputLayer"));
 				Assert.Equal("OpenTitle", ScreenDirector.currentScreen);
 
-				Program.Wait(0.3f);
+				Run("wait 0.3");
 				Assert.Equal(0f, overlay.color.a, 2);
-				Assert.Null(QuerySystem.Query<string>("GetTopInputLayer"));
+				Assert.Equal("TitleScreen", QuerySystem.Query<string>("GetTopInputLayer"));
 				Assert.Equal(1, opened);
 			}
 			finally

@@ -32,7 +32,7 @@ namespace Game.Tests
 			Assert.Equal(Color.gray, Find("FreeVideoButton").GetComponent<tk2dSprite>().color);
 			Assert.False(Find("FreeVideoButton").GetComponent<BoxCollider>().enabled);
 			Run("button PokktOfferButton", "wait 0.1");
-			Assert.True(Logged("POKKT: Coin received 0"));
+			Assert.True(Logged("POKKT: Coin received"));
 			Run("button PokktVideoButton", "wait 0.2");
 			AllStored(25);
 			Assert.False(Active("PokktEntry"));

@@ -1,19 +1,16 @@
 using Common.Time;
 
 /// <summary>
-/// Counts the frame time of a named time reference up to a duration. Until the reference is in
-/// the pool, the engine's scaled frame time is counted.
+/// Counts the frame time of a named time reference up to a duration.
 /// </summary>
 public class CountdownTimer
 {
-	private readonly string timeReferenceName;
-	private TimeReference timeReference;
+	private readonly TimeReference timeReference;
 	private float countdownTime;
 	private float polledTime;
 
 	public CountdownTimer(float countdownTime, string timeReferenceName)
 	{
-		this.timeReferenceName = timeReferenceName;
 		timeReference = TimeReferencePool.GetInstance().Get(timeReferenceName);
 		Reset(countdownTime);
 	}
@@ -31,11 +28,7 @@ public class CountdownTimer
 
 	public void Update()
 	{
-		if(timeReference == null)
-		{
-			timeReference = TimeReferencePool.GetInstance().Get(timeReferenceName);
-		}
-		polledTime += timeReference != null ? timeReference.DeltaTime : UnityEngine.Time.deltaTime;
+		polledTime += timeReference.DeltaTime;
 	}
 
 	public bool HasElapsed()

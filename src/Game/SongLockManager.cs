@@ -7,6 +7,8 @@ using Common.Signal;
 
 using Game.Models;
 
+using Stats.Score;
+
 namespace Game
 {
 	/// <summary>
@@ -56,13 +58,11 @@ namespace Game
 
 			QuerySystem.RegisterResolver("CanAffordSong", delegate(IQueryRequest request, IMutableQueryResult result)
 			{
-				SongPriceData price = (SongPriceData)request.GetParameter("SongPriceData");
-				result.Set(CanAfford(new int[] { price.Low, price.Mid1, price.Mid2, price.High }));
+				result.Set(CanAfford(Price((SongPriceData)request.GetParameter("SongPriceData"))));
 			});
 			QuerySystem.RegisterResolver("CanAffordLevel", delegate(IQueryRequest request, IMutableQueryResult result)
 			{
-				LevelPriceData price = (LevelPriceData)request.GetParameter("LevelPriceData");
-				result.Set(CanAfford(new int[] { price.Low, price.Mid1, price.Mid2, price.High }));
+				result.Set(CanAfford(Price((LevelPriceData)request.GetParameter("LevelPriceData"))));
 			});
 		}
 
@@ -137,6 +137,14 @@ namespace Game
 		}
 
 		/// <summary>
+		/// The gem counts of a song or level price, in stored gem order.
+		/// </summary>
+		private static int[] Price(SongPriceData price)
+		{
+			return new int[] { price.Low, price.Mid1, price.Mid2, price.High };
+		}
+
+		/// <summary>
 		/// Every stored gem count must be at least its price.
 		/// </summary>
 		private static bool CanAfford(int[] price)
@@ -153,36 +161,22 @@ namespace Game
 
 		private void UnlockSong(ISignalParameters parameters)
 		{
-			SongPriceData price = (SongPriceData)parameters.GetParameter("SongPriceData");
-			Buy(new int[] { price.Low, price.Mid1, price.Mid2, price.High },
+			Buy(Price((SongPriceData)parameters.GetParameter("SongPriceData")),
 				SongKey((string)parameters.GetParameter("SongName"), (string)parameters.GetParameter("Artist")));
 			GameSignals.SONG_UNLOCKED.Dispatch();
-			DispatchStoredRemnantsChanged();
 		}
 
 		private void UnlockLevel(ISignalParameters parameters)
 		{
-			LevelPriceData price = (LevelPriceData)parameters.GetParameter("LevelPriceData");
-			Buy(new int[] { price.Low, price.Mid1, price.Mid2, price.High }, LevelKey(parameters.GetParameter));
+			Buy(Price((LevelPriceData)parameters.GetParameter("LevelPriceData")), LevelKey(parameters.GetParameter));
 			GameSignals.LEVEL_UNLOCKED.Dispatch();
-			DispatchStoredRemnantsChanged();
 		}
 
 		private static void Buy(int[] price, string unlockKey)
 		{
 			Assertion.Assert(CanAfford(price), "Can't afford " + unlockKey);
-			for(int i = 0; i < price.Length; i++)
-			{
-				PlayerPrefs.SetInt(STORED_REMNANT + i, PlayerPrefs.GetInt(STORED_REMNANT + i, 0) - price[i]);
-			}
 			PlayerPrefs.SetInt(unlockKey, 1);
-			PlayerPrefs.Save();
-		}
-
-		private static void DispatchStoredRemnantsChanged()
-		{
-			GameSignals.STORED_REMNANTS_SET.Dispatch();
-			GameSignals.STORED_REMNANTS_CHANGED.Dispatch();
+			ScoreManager.StoreRemnants(Array.ConvertAll(price, count => -count));
 		}
 	}
 }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Text.Encodings.Web;
@@ -84,9 +83,9 @@ namespace Facebook.MiniJSON
 			{
 				writer.WriteNullValue();
 			}
-			else if (value is string || value is char || value is Enum)
+			else if (value is string)
 			{
-				writer.WriteStringValue(value.ToString());
+				writer.WriteStringValue((string)value);
 			}
 			else if (value is bool)
 			{
@@ -100,29 +99,21 @@ namespace Facebook.MiniJSON
 			{
 				writer.WriteNumberValue((double)value);
 			}
-			else if (value is decimal)
+			else if (value is int || value is long)
 			{
-				writer.WriteNumberValue((decimal)value);
-			}
-			else if (value is ulong)
-			{
-				writer.WriteNumberValue((ulong)value);
-			}
-			else if (value is sbyte || value is byte || value is short || value is ushort || value is int || value is uint || value is long)
-			{
-				writer.WriteNumberValue(Convert.ToInt64(value, CultureInfo.InvariantCulture));
+				writer.WriteNumberValue(Convert.ToInt64(value));
 			}
 			else if (value is IDictionary)
 			{
 				writer.WriteStartObject();
 				foreach (DictionaryEntry entry in (IDictionary)value)
 				{
-					writer.WritePropertyName(Convert.ToString(entry.Key, CultureInfo.InvariantCulture));
+					writer.WritePropertyName((string)entry.Key);
 					Write(writer, entry.Value);
 				}
 				writer.WriteEndObject();
 			}
-			else if (value is IEnumerable)
+			else
 			{
 				writer.WriteStartArray();
 				foreach (object item in (IEnumerable)value)
@@ -130,10 +121,6 @@ namespace Facebook.MiniJSON
 					Write(writer, item);
 				}
 				writer.WriteEndArray();
-			}
-			else
-			{
-				writer.WriteStringValue(Convert.ToString(value, CultureInfo.InvariantCulture));
 			}
 		}
 	}

@@ -36,7 +36,7 @@ namespace Game
 
 		private void Update()
 		{
-			if(process == null || !QuerySystem.HasResolver("GetTopInputLayer"))
+			if(process == null)
 			{
 				return;
 			}

@@ -121,7 +121,10 @@ namespace Stats.Score
 			StoreRemnants((int[])parameters.GetParameter("ScoreArray"));
 		}
 
-		private void StoreRemnants(int[] remnants)
+		/// <summary>
+		/// Adds the counts to the stored remnants (a spend adds negative counts) and saves them.
+		/// </summary>
+		public static void StoreRemnants(int[] remnants)
 		{
 			Assertion.Assert(remnants.Length == REMNANT_TYPES);
 			for(int i = 0; i < REMNANT_TYPES; i++)
