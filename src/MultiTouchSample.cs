@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class MultiTouchSample : MonoBehaviour
 {
-	Touch myTouch = Input.GetTouch(0);
+	Touch myTouch;
 	
 	void Start()
 	{
@@ -13,7 +13,8 @@ public class MultiTouchSample : MonoBehaviour
 		Touch[] myTouches = Input.touches;
 		for (int i = 0; i < Input.touchCount; i++)
 		{
-			Debug.Log(myTouches[i].tapCount.ToString() ); 
+			myTouch = myTouches[i];
+			Debug.Log(myTouch.tapCount.ToString() ); 
 		}
 	}
 }

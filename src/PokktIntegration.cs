@@ -110,13 +110,13 @@ public class PokktIntegration : MonoBehaviour {
 			}
 		}
 
-		if (!PlayerPrefs.GetString ("LAST_POKKT_WATCH_INGAME").Equals(string.Empty) && PlayerPrefs.GetInt("VID_WATCH_COUNTER") > 0) 
+		if (PlayerPrefs.GetInt("VID_WATCH_COUNTER") > 0) 
 		{
 			_vidWatchCounter = PlayerPrefs.GetInt("VID_WATCH_COUNTER");
 		}
 
-		// A game-over cap reached within 24 hours leaves 0 videos. In every other case the count
-		// refills to 5.
+		// A game-over cap reached within 24 hours leaves 0 videos. Otherwise a saved count carries
+		// over, and with none saved the count fills to 5.
 		if (!PlayerPrefs.GetString ("LAST_POKKT_WATCH_INGAME").Equals(string.Empty)) 
 		{
 			if (System.DateTime.Parse (PlayerPrefs.GetString ("LAST_POKKT_WATCH_INGAME")).AddDays (1) > System.DateTime.Now)
@@ -126,7 +126,10 @@ public class PokktIntegration : MonoBehaviour {
 			}
 		}
 
-		_vidWatchCounter = 5;
+		if (_vidWatchCounter <= 0)
+		{
+			_vidWatchCounter = 5;
+		}
 	}
 	// Use this for initialization
 	void Start () {
@@ -143,6 +146,16 @@ public class PokktIntegration : MonoBehaviour {
 	{
 		GameSignals.LEVEL_COMPLETED.RemoveListener (CheckPokktVidCount);
 		GameSignals.SONG_READY_ENDED.RemoveListener (DebugEnableLines);
+		Pokkt.PokktManager.Dispathcer.VideoClosedEvent -= this.onVideoClosed;
+		Pokkt.PokktManager.Dispathcer.VideoSkippedEvent -= this.onVideoSkipped;
+		Pokkt.PokktManager.Dispathcer.VideoCompletedEvent -= this.onVideoCompleted;
+		Pokkt.PokktManager.Dispathcer.VideoGratifiedEvent -= this.onVideoGratified;
+		Pokkt.PokktManager.Dispathcer.VideoDisplayedEvent -= this.onVideoDisplayed;
+		Pokkt.PokktManager.Dispathcer.DownloadCompletedEvent -= this.onDownloadCompleted;
+		Pokkt.PokktManager.Dispathcer.DownloadFailedEvent -= this.onDownloadFailed;
+		Pokkt.PokktManager.Dispathcer.CoinResponseEvent -= this.onCoinResponseEvent;
+		Pokkt.PokktManager.Dispathcer.CoinResponseWithTransIdEvent -= this.onCoinResponseWithTransIDEvent;
+		Pokkt.PokktManager.Dispathcer.CoinResponseFailedEvent -= this.onCoinResponseFailedEvent;
 		Pokkt.PokktManager.EndSession ();
 	}
 

@@ -128,7 +128,7 @@ public class RedeemButton : MonoBehaviour
 			type = "per_total_discount";
 		}
 		
-		string refexp = DateTime.Now.AddDays(8).ToString("r");
+		string refexp = DateTime.UtcNow.AddDays(8).ToString("r");
 		HTTPRequest request  = new HTTPRequest(new Uri(url), HTTPMethods.Post, SendCodeGeneration);
 		request.DisableCache = true;
 		request.SetHeader("Content-Type", "application/json");
@@ -163,6 +163,7 @@ public class RedeemButton : MonoBehaviour
 			Debug.LogWarning(response.DataAsText);
 			
 			List<object> errorparse = (List<object>)Json.Deserialize(response.DataAsText);
+			bool isConflict = false;
 			
 			foreach(object obj in errorparse)
 			{
@@ -176,11 +177,14 @@ public class RedeemButton : MonoBehaviour
 						string conflictVal = "A coupon with the code '" + m_code.ToString() + "' already exists.";
 						if(errorVal.Value.ToString() == conflictVal)
 						{
+							isConflict = true;
 							StartCoroutine("SendRandomCode");
 						}
 					}
 				}
 			}
+			if(!isConflict)
+				throw new InvalidOperationException(response.DataAsText);
 			Debug.LogWarning("Multiple Code Match Detected");
 		}
 		catch(Exception e)
@@ -188,6 +192,8 @@ public class RedeemButton : MonoBehaviour
 			try
 			{
 				Dictionary<string, object> deserializeData = (Dictionary<string, object>)Json.Deserialize(response.DataAsText);
+				if(deserializeData == null)
+					throw new FormatException(response.DataAsText);
 				OpenCodeWindow();
 				
 				API_PSN.Instance.Transaction(m_cost, false);

@@ -33,6 +33,7 @@ namespace Game.Tests
 			Assert.Equal(LocalizationState.CHINA, QuerySystem.Query<LocalizationState>("SetActiveLanguage"));
 			Assert.False(Active("LogoEnglish"));
 			Assert.True(Active("LogoChinese"));
+			Assert.False(Active("LocalizedBadge"));
 		}
 
 		[Fact]
@@ -105,6 +106,11 @@ namespace Game.Tests
 			Run("signal RequestOpenTitle", "wait 1");
 			Assert.False(Active("LevelSelectView"));
 			Assert.True(Active("TitleView"));
+
+			Run("signal Play", "wait 1");
+			Object.Destroy(Find("LevelSelect").GetComponent<LevelSelectController>());
+			Run("wait 0.1", "signal RequestOpenTitle", "wait 1");
+			Assert.False(Active("TitleView"));
 		}
 	}
 }

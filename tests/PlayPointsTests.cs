@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Xunit;
 using UnityEngine;
 using static Game.Tests.GameRun;
@@ -83,6 +84,15 @@ namespace Game.Tests
 			Run("net on", "button RedeemButton");
 			SleepUntil(() => Engine.Log.Count(line => line.Contains("PSN code window")) == 2);
 			Assert.Equal(0, PlayerPrefs.GetInt("PSN_Coins"));
+
+			// A page that isn't JSON, as a server's error page: no coupon, nothing spent.
+			PlayerPrefs.SetInt("PSN_Coins", 3);
+			Find("ErrorWindow").SetActive(false);
+			typeof(RedeemButton).GetField("url", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Find("RedeemButton").GetComponent<RedeemButton>(), Host.Program.Coupons.BaseUrl + "missing");
+			Run("button RedeemButton");
+			SleepUntil(() => Active("ErrorWindow"));
+			Assert.Equal(3, PlayerPrefs.GetInt("PSN_Coins"));
+			Assert.Equal(2, Engine.Log.Count(line => line.Contains("PSN code window")));
 		}
 	}
 }

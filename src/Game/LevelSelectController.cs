@@ -112,6 +112,8 @@ namespace Game
 			GameSignals.EASY_SELECTED.RemoveListener(LoadEasy);
 			GameSignals.MEDIUM_SELECTED.RemoveListener(LoadMedium);
 			GameSignals.HARD_SELECTED.RemoveListener(LoadHard);
+			GameSignals.REQUEST_OPEN_TITLE.RemoveListener(OpenTitle);
+			GameSignals.REQUEST_OPEN_STORE.RemoveListener(OpenStore);
 			GameSignals.REQUEST_OPEN_TITLE.RemoveListener(SetRotatetoFalse);
 			GameSignals.REQUEST_OPEN_STORE.RemoveListener(SetRotatetoFalse);
 			QuerySystem.RemoveResolver("GetSelectedSongData");

@@ -6,7 +6,7 @@ using Common;
 namespace Game
 {	
 	/// <summary>
-	/// ActiveLanguage is never assigned, so it keeps its default enum value.
+	/// Active only while the build language is WORLD.
 	/// </summary>
 	public class SetLocalizedInstance : MonoBehaviour
 	{		
@@ -14,6 +14,7 @@ namespace Game
 
 		void  Start()
 		{	
+			ActiveLanguage = QuerySystem.Query<LocalizationState>("SetActiveLanguage");
 			
 			if (ActiveLanguage == LocalizationState.WORLD )
 			{				

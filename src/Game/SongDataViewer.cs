@@ -50,8 +50,8 @@ namespace Game
             SongDataHUD[0].SetText(song.SongName);
             SongDataHUD[1].SetText(song.ArtistName);
 
-            // Hides the HUD after PlayAfterSeconds, 4 s by default. Each load starts its own
-            // timer.
+            // Hides the HUD after PlayAfterSeconds, 4 s by default. Each load restarts the timer.
+            StopAllCoroutines();
             StartCoroutine(KillTime());
         }
 

@@ -15,7 +15,7 @@ namespace Facebook.MiniJSON
 
 		/// <summary>
 		/// Objects become Dictionary&lt;string, object&gt;, arrays List&lt;object&gt;, numbers long when
-		/// whole and in range, else double. Null text gives null; malformed text throws JsonException.
+		/// whole and in range, else double. Null or malformed text gives null.
 		/// </summary>
 		public static object Deserialize(string json)
 		{
@@ -23,9 +23,16 @@ namespace Facebook.MiniJSON
 			{
 				return null;
 			}
-			using (JsonDocument document = JsonDocument.Parse(json))
+			try
 			{
-				return ToObject(document.RootElement);
+				using (JsonDocument document = JsonDocument.Parse(json))
+				{
+					return ToObject(document.RootElement);
+				}
+			}
+			catch (JsonException)
+			{
+				return null;
 			}
 		}
 

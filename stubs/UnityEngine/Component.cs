@@ -113,7 +113,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal void StopAllCoroutines()
+		public void StopAllCoroutines()
 		{
 			foreach (Coroutine coroutine in m_Coroutines.ToArray())
 			{

@@ -27,11 +27,15 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Past the touch count this gives a default Touch.
+		/// Past the touch count this throws, as the engine does.
 		/// </summary>
 		public static Touch GetTouch(int index)
 		{
-			return index >= 0 && index < s_touches.Length ? s_touches[index] : default(Touch);
+			if (index < 0 || index >= s_touches.Length)
+			{
+				throw new System.ArgumentException("Index out of bounds.");
+			}
+			return s_touches[index];
 		}
 
 		public static bool GetKeyDown(KeyCode key)
