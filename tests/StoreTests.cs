@@ -38,6 +38,9 @@ namespace Game.Tests
 			Assert.False(Active("PokktEntry"));
 			Run("button FreeVideo");
 			AllStored(25);
+			PlayerPrefs.SetString("DateSaved", DateTime.UtcNow.AddDays(-1).ToString());
+			Run("call GameStoreScreenController PlayVidReward");
+			AllStored(30);
 
 			Run("signal CloseStore", "wait 1");
 			Assert.True(Active("TitleView"));

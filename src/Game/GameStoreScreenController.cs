@@ -69,18 +69,18 @@ namespace Game
         }     
 
         /// <summary>
-        /// When the date check passes, each of the four stored item counts is set to 5, not added
-        /// to; otherwise the button is only disabled.
+        /// When the date check passes, 5 is added to each of the four stored item counts; otherwise
+        /// the button is only disabled.
         /// </summary>
         public void PlayVidReward()
         {
             if ((System.DateTime.UtcNow.Date) > System.DateTime.Parse(PlayerPrefs.GetString("DateSaved", System.DateTime.UtcNow.AddDays(-1).ToString())).Date)
             {
                 Debug.LogError("PlayADSReward");                
-                PlayerPrefs.SetInt("STORED_REMNANT0", 5);
-                PlayerPrefs.SetInt("STORED_REMNANT1", 5);
-                PlayerPrefs.SetInt("STORED_REMNANT2", 5);
-                PlayerPrefs.SetInt("STORED_REMNANT3", 5);
+                PlayerPrefs.SetInt("STORED_REMNANT0", PlayerPrefs.GetInt("STORED_REMNANT0") + 5);
+                PlayerPrefs.SetInt("STORED_REMNANT1", PlayerPrefs.GetInt("STORED_REMNANT1") + 5);
+                PlayerPrefs.SetInt("STORED_REMNANT2", PlayerPrefs.GetInt("STORED_REMNANT2") + 5);
+                PlayerPrefs.SetInt("STORED_REMNANT3", PlayerPrefs.GetInt("STORED_REMNANT3") + 5);
                 PlayerPrefs.Save();
                 GameSignals.STORED_REMNANTS_CHANGED.Dispatch();
 
