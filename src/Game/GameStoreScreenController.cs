@@ -39,7 +39,7 @@ namespace Game
             leaveGameSignal = GameSignals.OPEN_LEVEL_SELECT;
             returnTitleSignal = GameSignals.OPEN_TITLE;
             
-            GameSignals.OPEN_STORE.AddListener(OpenTitle);
+            GameSignals.OPEN_STORE.AddListener(OpenStore);
             GameSignals.CLOSE_STORE.AddListener(OnPlay);    
                
             PrepareFsm();            
@@ -99,7 +99,7 @@ namespace Game
         
         void OnDestroy()
         {
-            GameSignals.OPEN_STORE.RemoveListener(OpenTitle);
+            GameSignals.OPEN_STORE.RemoveListener(OpenStore);
             GameSignals.CLOSE_STORE.RemoveListener(OnPlay);
         }
 
@@ -172,7 +172,7 @@ namespace Game
             fsm.Update();
         }
     
-        private void OpenTitle(ISignalParameters parameters)
+        private void OpenStore(ISignalParameters parameters)
         {
             fsm.SendEvent(OPEN);
             AdMobScript.Instance.ShowBanner();

@@ -109,7 +109,7 @@ namespace Game
 
             // Order on entering Opened: switch the scene, push the in-game input layers, then
             // resume the world.
-            openState.AddAction(new FsmDelegateAction(openState, OnState => {
+            openState.AddAction(new FsmDelegateAction(openState, owner => {
                 LoadSelectedLevel();
                 PushInputLayers();
 				GameSignals.RESUME_WORLD.Dispatch();
@@ -120,7 +120,7 @@ namespace Game
             // A reset pops the layers and asks for a screen transition that re-dispatches
             // LOAD_LEVEL. OpenLevel turns that into OPEN_LEVEL, which moves Reset to Opened and
             // pushes the layers again, so pushes and pops stay paired.
-            resetState.AddAction(new FsmDelegateAction(resetState, OnState => {
+            resetState.AddAction(new FsmDelegateAction(resetState, owner => {
                 PopInputLayers();
                 GameSignals.REQUEST_SCREEN_TRANSITION.ClearParameters();
                 GameSignals.REQUEST_SCREEN_TRANSITION.AddParameter("Signal", GameSignals.LOAD_LEVEL.Name);
@@ -129,9 +129,9 @@ namespace Game
 
             // Cleanup pops the layers and sends FINISHED from inside its own action, so leaving
             // the game returns to Idle right away.
-            cleanupState.AddAction(new FsmDelegateAction(cleanupState, OnState => {
+            cleanupState.AddAction(new FsmDelegateAction(cleanupState, owner => {
                 PopInputLayers();
-                OnState.SendEvent(FINISHED);
+                owner.SendEvent(FINISHED);
             }));
 
             idleState.AddTransition(OPEN_LEVEL, openState);

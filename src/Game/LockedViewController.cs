@@ -213,12 +213,12 @@ namespace Game
 		void CheckEasySelectedSongLevel(ISignalParameters parameters)
 		{
 			SetSongData();
-			string SetDifficulty = "easy";
-			IQueryRequest request2 = QuerySystem.Start("IsEasyLevelLocked");
+			string difficulty = "easy";
+			IQueryRequest request = QuerySystem.Start("IsEasyLevelLocked");
 
-			request2.AddParameter("SelectedSongName", SongNameVal);
-			request2.AddParameter("SelectedSongArtist", ArtistNameVal);
-			request2.AddParameter("SelectedDifficulty", SetDifficulty);
+			request.AddParameter("SelectedSongName", SongNameVal);
+			request.AddParameter("SelectedSongArtist", ArtistNameVal);
+			request.AddParameter("SelectedDifficulty", difficulty);
 
 			bool isLevelLocked = QuerySystem.Complete<bool>();
 			
@@ -247,12 +247,12 @@ namespace Game
 		void CheckNormalSelectedSongLevel(ISignalParameters parameters)
 		{
 			SetSongData();
-			string SetDifficulty = "normal";
-			IQueryRequest request2 = QuerySystem.Start("IsNormalLevelLocked");
+			string difficulty = "normal";
+			IQueryRequest request = QuerySystem.Start("IsNormalLevelLocked");
 
-			request2.AddParameter("SelectedSongName", SongNameVal);
-			request2.AddParameter("SelectedSongArtist", ArtistNameVal);
-			request2.AddParameter("SelectedDifficulty", SetDifficulty);
+			request.AddParameter("SelectedSongName", SongNameVal);
+			request.AddParameter("SelectedSongArtist", ArtistNameVal);
+			request.AddParameter("SelectedDifficulty", difficulty);
 			bool isLevelLocked = QuerySystem.Complete<bool>();
 			
 			if (CurrentSongUnlocked == false)
@@ -280,16 +280,16 @@ namespace Game
 		void CheckHardSelectedSongLevel(ISignalParameters parameters)
 		{	
 			SetSongData();
-			string SetDifficulty = "hard";
-			IQueryRequest request2 = QuerySystem.Start("IsHardLevelLocked");
+			string difficulty = "hard";
+			IQueryRequest request = QuerySystem.Start("IsHardLevelLocked");
 			Debug.Log ("SONG TITLE: " + SongNameVal);
-			request2.AddParameter("SelectedSongName", SongNameVal);
+			request.AddParameter("SelectedSongName", SongNameVal);
 
 			Debug.Log ("SONG ARTIST: " + ArtistNameVal);
-			request2.AddParameter("SelectedSongArtist", ArtistNameVal);
+			request.AddParameter("SelectedSongArtist", ArtistNameVal);
 
-			Debug.Log ("SONG DIFFICULTY: " + SetDifficulty);
-			request2.AddParameter("SelectedDifficulty", SetDifficulty);
+			Debug.Log ("SONG DIFFICULTY: " + difficulty);
+			request.AddParameter("SelectedDifficulty", difficulty);
 			bool isLevelLocked = QuerySystem.Complete<bool>();
 			
 			if (CurrentSongUnlocked == false)
