@@ -128,7 +128,7 @@ public class PokktIntegration : MonoBehaviour {
 
 		if (_vidWatchCounter <= 0)
 		{
-			_vidWatchCounter = 5;
+			_vidWatchCounter = MAX_VID_COUNT;
 		}
 	}
 	// Use this for initialization

@@ -86,8 +86,7 @@ public class RedeemButton : MonoBehaviour
 		
 		for(int x=0; x<8; x++)
 		{
-			char valToAdd = m_codeValues[NextSecureIndex(62)];
-			returnString += valToAdd;
+			returnString += m_codeValues[NextSecureIndex(m_codeValues.Length)];
 		}
 	
 		return returnString;
@@ -141,7 +140,7 @@ public class RedeemButton : MonoBehaviour
 		ht.Add ("type",type);
 		ht.Add ("name",m_code);
 		ht.Add("amount",m_discount);
-		ht.Add ("expires", refexp.ToString());
+		ht.Add ("expires", refexp);
 		ht.Add ("enabled", true);
 		Hashtable appliesto = new Hashtable();
 		appliesto.Add("entity",entity);
@@ -174,7 +173,7 @@ public class RedeemButton : MonoBehaviour
 				{
 					if(errorVal.Key == "conflict_reason")
 					{
-						string conflictVal = "A coupon with the code '" + m_code.ToString() + "' already exists.";
+						string conflictVal = "A coupon with the code '" + m_code + "' already exists.";
 						if(errorVal.Value.ToString() == conflictVal)
 						{
 							isConflict = true;

@@ -344,7 +344,7 @@ namespace Game
 
 			// Unity's Euler angles are in degrees, so the radian angle is scaled by 180/PI before
 			// being built into the quaternion.
-			var worldAngle = new Vector3(0f, angle * 57.29578f, 0f);
+			var worldAngle = new Vector3(0f, angle * Mathf.Rad2Deg, 0f);
 
 			var to = Quaternion.Euler(worldAngle);
 

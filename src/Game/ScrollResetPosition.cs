@@ -12,8 +12,7 @@ namespace Game
 
         private void Awake()
         {
-            // StartPosition's y matches SetY.
-            StartPosition = new Vector2(-0.44f,1.04f);
+            StartPosition = new Vector2(-0.44f,SetY);
             GameSignals.CLOSE_STORE.AddListener(ResetPosition);
         }
 
