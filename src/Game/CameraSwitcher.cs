@@ -44,8 +44,8 @@ public class CameraSwitcher : MonoBehaviour
 	{
 		CameraList[0].gameObject.SetActive(false);
 		CameraList[1].gameObject.SetActive(true);
-		PlayerCameras[0].GetComponent<Camera>().enabled = true;
-		PlayerCameras[1].GetComponent<Camera>().enabled = false;
+		PlayerCameras[0].enabled = true;
+		PlayerCameras[1].enabled = false;
 	}
 
 		/// <summary>
@@ -55,8 +55,8 @@ public class CameraSwitcher : MonoBehaviour
 		void ResetCamera(ISignalParameters parameters)
 		{
 			CameraList[1].gameObject.SetActive(false);
-			PlayerCameras[0].GetComponent<Camera>().enabled = false;
-			PlayerCameras[1].GetComponent<Camera>().enabled = true;
+			PlayerCameras[0].enabled = false;
+			PlayerCameras[1].enabled = true;
 		}
 	}
 }

@@ -101,7 +101,6 @@ namespace Game
 		
 		private void OnLeaveGame(ISignalParameters parameters)
 		{
-			FsmState state = fsm.GetCurrentState();
 			fsm.SendEvent(LEAVE_PLAY);
 		}
 		

@@ -95,8 +95,7 @@ namespace Game
 		/// </summary>
 		private void SetVelocity(ISignalParameters parameters)
 		{
-			float newVelocity = (float)parameters.GetParameter("Velocity");
-			velocity = newVelocity;
+			velocity = (float)parameters.GetParameter("Velocity");
 		}
 		
 		public void Run()

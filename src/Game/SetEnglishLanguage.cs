@@ -10,7 +10,7 @@ namespace Game
 	{
 		void Awake()
 		{
-			LocalizationState ActiveLanguage = (LocalizationState)QuerySystem.Query<LocalizationState>("SetActiveLanguage");
+			LocalizationState ActiveLanguage = QuerySystem.Query<LocalizationState>("SetActiveLanguage");
 			
 			
 			switch(ActiveLanguage)

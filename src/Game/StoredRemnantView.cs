@@ -52,8 +52,7 @@ namespace Game
 			// as 2k, and because halves round to even, 2500 also shows as 2k.
 			if(number > 999)
 			{
-				string valueCount = Mathf.RoundToInt ((float)number / 1000).ToString () + "k";
-				return valueCount;
+				return Mathf.RoundToInt ((float)number / 1000).ToString () + "k";
 			}
 			else
 			{
