@@ -8,7 +8,7 @@ using static Game.Tests.GameRun;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Jobs 15 to 22: the debug starts, visualizer-triggered spawns and the small effects.
+	/// The debug starts, visualizer-triggered spawns and the small effects.
 	/// </summary>
 	public class DebugAndEffectsTests
 	{

@@ -10,7 +10,7 @@ using static Game.Tests.GameRun;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Jobs 6 to 10: starting, playing, hitting, completing and pausing a level.
+	/// Starting, playing, hitting, completing and pausing a level.
 	/// </summary>
 	public class LevelTests
 	{

@@ -5,7 +5,7 @@ using static Game.Tests.GameRun;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Job 5: priced songs and levels stay locked until the stored gems pay for them.
+	/// Priced songs and levels stay locked until the stored gems pay for them.
 	/// </summary>
 	public class LockTests
 	{

@@ -10,7 +10,7 @@ using static Game.Tests.GameRun;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Jobs 1 to 4: the start, the storyboard, the title screen and level select.
+	/// The start, the storyboard, the title screen and level select.
 	/// </summary>
 	public class MenuTests
 	{

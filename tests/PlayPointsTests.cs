@@ -8,7 +8,7 @@ using static Game.Tests.GameRun;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Job 14: play points, the voucher window and coupons redeemed through the store's coupon service.
+	/// Play points, the voucher window and coupons redeemed through the store's coupon service.
 	/// </summary>
 	public class PlayPointsTests
 	{

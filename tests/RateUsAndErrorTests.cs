@@ -7,7 +7,7 @@ using static Game.Tests.GameRun;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Jobs 12 and 13: the rate-us prompt after leaving a game, and the error message.
+	/// The rate-us prompt after leaving a game, and the error message.
 	/// </summary>
 	public class RateUsAndErrorTests
 	{

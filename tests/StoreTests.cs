@@ -6,7 +6,7 @@ using static Game.Tests.GameRun;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Job 11: the store, its gem packs through billing and its videos.
+	/// The store, its gem packs through billing and its videos.
 	/// </summary>
 	public class StoreTests
 	{
